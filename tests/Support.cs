@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in holds static state (time, input, the current event), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Welrarel.Tests
+{
+	/// <summary>A game's implementation: it records what the library hands it.</summary>
+	public class TestUi : Xui_implementation
+	{
+		public int Inits;
+		public List<XActionEvent> Events = new List<XActionEvent>();
+
+		public override void InitXui(XuiManager manager) { Inits++; }
+
+		public void OnAction_ok(XActionEvent evt) { Events.Add(evt); }
+	}
+
+	public static class Host
+	{
+		/// <summary>Builds the layout string on the implementation and registers the manager.</summary>
+		public static XuiManager Build(TestUi ui, string xml)
+		{
+			XuiManager manager = new XuiManager(ui, xml, false);
+			ui.StartXuiManager(manager);
+			return manager;
+		}
+
+		public static void Frame(TestUi ui, EventType type, Vector2 at, int button = 0)
+		{
+			Player.Frame(ui, new Event { type = type, mousePosition = at, button = button });
+		}
+
+		public static void Idle(TestUi ui, int frames)
+		{
+			for (int i = 0; i < frames; i++) {
+				Player.Frame(ui, null);
+			}
+		}
+
+		/// <summary>A press and a release at the point, after the first frames in which buttons ignore clicks.</summary>
+		public static void Click(TestUi ui, Vector2 at, int button = 0)
+		{
+			Idle(ui, 5);
+			Frame(ui, EventType.MouseDown, at, button);
+			Frame(ui, EventType.MouseUp, at, button);
+		}
+
+		/// <summary>What the action writes to the console, where the engine's log goes.</summary>
+		public static string Logged(Action action)
+		{
+			TextWriter console = Console.Out;
+			StringWriter log = new StringWriter();
+			Console.SetOut(log);
+			try {
+				action();
+			} finally {
+				Console.SetOut(console);
+			}
+			return log.ToString();
+		}
+	}
+}
