@@ -399,8 +399,11 @@ namespace Welrarel{
 						if(attr.Name.Equals("label") || attr.Name.Equals("value")){
 							// Label and guiSkin read attr.Value, which already holds the resolved
 							// value if the lookup succeeded. A literal backslash-n in the text
-							// becomes a newline.
+							// becomes a newline. "value" is handed on to the subclasses too.
 							label = attr.Value.Replace("\\n","\n");
+							if(attr.Name.Equals("value")){
+								attributeLeft.Add(attr);
+							}
 						}else
 							if(attr.Name.Equals("binding")){
 								binding = val;
@@ -1192,7 +1195,7 @@ namespace Welrarel{
 		}
 		
 		public void StartFrameEffect(XFrameEffect effect){
-			AddFrameListener(effect);
+			effect.Start();
 		}
 		
 		public virtual float GetTotalHeight(){

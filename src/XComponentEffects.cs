@@ -5,11 +5,6 @@ namespace Welrarel
 {
     public class XComponentEffects
     {
-        /// <summary>
-        /// This rotation total is static and shared, so two Rotate effects running at once advance
-        /// the same counter and each finishes early.
-        /// </summary>
-        private static float rotation = 0;
         public static void Rotate(XComponent component, float speed)
         {
             // The coroutine runs on the manager's MonoBehaviour, so it stops if that object is
@@ -52,6 +47,8 @@ namespace Welrarel
         }
         private static IEnumerator rotate_(XComponent component, float speed)
         {
+            // Each rotation keeps its own total, so rotations running at once do not meet.
+            float rotation = 0;
             while (rotation < 360)
             {
                 // With speed 1, each step adds 5 degrees, giving 72 steps to reach 360. The
@@ -62,7 +59,6 @@ namespace Welrarel
                 yield return new WaitForSeconds(.01f);
             }
             component.RotationAngle -= rotation;
-            rotation = 0;
         }
 
         public static float sigmoid(float t)

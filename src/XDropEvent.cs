@@ -32,6 +32,7 @@ namespace Welrarel
             this.Index = index;
             // The dragged object is read from the dynamic container at the drop index.
             this.draggedObject = dynamicContainer.GetListObject(index);
+            this.draggingContainer = dragginContainer;
 
             // The drop point is the centre of the dragged container's rect.
             dropPoint = dragginContainer.GetRect().center;

@@ -60,6 +60,8 @@ namespace Welrarel
 				if (path.StartsWith("http://")) {
 					WWW www = new WWW (path);
 					xuimanager.Xui_impl.StartCoroutine(initFromWeb(www));
+				}else{
+					initFromLocal(path);
 				}
 
 			}

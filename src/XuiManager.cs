@@ -148,13 +148,12 @@ namespace Welrarel
 
 
 		/// <summary>
-		/// The tree is rebuilt before the id table is cleared, so ids registered during the rebuild
-		/// are dropped by the Clear that follows.
+		/// The id table is cleared before the tree is rebuilt, so it holds the rebuilt components.
 		/// </summary>
 		public void Reload(){
 			if(xmlNode!=null){
-				XComponent root=initRect(xmlNode,null,null,null);
 				components.Clear();
+				XComponent root=initRect(xmlNode,null,null,null);
 				Init (root);			
 			}
 		}
@@ -223,9 +222,8 @@ namespace Welrarel
 				doc.LoadXml(xml);
 			}
 			
-			// FirstChild is taken as the root, so a leading XML declaration or comment becomes the
-			// root instead of the element.
-			XmlNode root=doc.FirstChild;
+			// The document's element is the root, after any XML declaration or comment.
+			XmlNode root=doc.DocumentElement;
 			
 			return root;
 		}

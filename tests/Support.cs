@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -14,10 +15,21 @@ namespace Welrarel.Tests
 	{
 		public int Inits;
 		public List<XActionEvent> Events = new List<XActionEvent>();
+		public ArrayList Items { get; set; } = new ArrayList { new Item("a"), new Item("b"), new Item("c") };
 
 		public override void InitXui(XuiManager manager) { Inits++; }
 
 		public void OnAction_ok(XActionEvent evt) { Events.Add(evt); }
+	}
+
+	/// <summary>An item of the lists handed to dynamic containers.</summary>
+	public class Item
+	{
+		public Item(string name) { Name = name; }
+
+		public string Name { get; set; }
+
+		public string Shout() { return Name.ToUpper(); }
 	}
 
 	public static class Host
