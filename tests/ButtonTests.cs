@@ -17,5 +17,33 @@ namespace Welrarel.Tests
 			Assert.Equal(new[] { "ok" }, ui.Events.ConvertAll(e => e.Id));
 			Assert.Contains("public void OnAction_none(XActionEvent evt)", log);
 		}
+
+		[Fact]
+		public void MouseButtonsAttributeChoosesTheButtonsThatClick()
+		{
+			TestUi ui = new TestUi();
+			Vector2 centre = Host.Build(ui, "<unityGui><button id='ok' mouseButtons='[1]'/></unityGui>").findById("ok").GetRect().center;
+
+			Host.Click(ui, centre, 0);
+			Assert.Empty(ui.Events);
+			Host.Click(ui, centre, 1);
+			Assert.Single(ui.Events);
+		}
+
+		[Fact]
+		public void ClickWhileDraggingOrRightAfterADropRaisesNothing()
+		{
+			TestUi ui = new TestUi();
+			Vector2 centre = Host.Build(ui, "<unityGui><button id='ok'/></unityGui>").findById("ok").GetRect().center;
+			XuiManager manager = ui.XuiManagers[0];
+
+			manager.setDragging_(true);
+			Host.Click(ui, centre);
+			manager.setDragging_(false);
+			Host.Frame(ui, EventType.MouseDown, centre);
+			Host.Frame(ui, EventType.MouseUp, centre);
+
+			Assert.Empty(ui.Events);
+		}
 	}
 }

@@ -62,6 +62,12 @@ namespace Welrarel.Tests
 			Frame(ui, EventType.MouseUp, at, button);
 		}
 
+		public static void At(float x, float y, XComponent component)
+		{
+			Assert.Equal(x, component.GetX(), 3);
+			Assert.Equal(y, component.GetY(), 3);
+		}
+
 		/// <summary>What the action writes to the console, where the engine's log goes.</summary>
 		public static string Logged(Action action)
 		{
