@@ -12,7 +12,7 @@ namespace Welrarel.Tests
 			XuiManager manager = Host.Build(ui, "<unityGui><button id='ok'/><button id='none' transform-y='50px'/></unityGui>");
 
 			Host.Click(ui, manager.findById("ok").GetRect().center);
-			string log = Host.Logged(() => Host.Click(ui, manager.findById("none").GetRect().center));
+			string log = Host.Logged(_ => Host.Click(ui, manager.findById("none").GetRect().center));
 
 			Assert.Equal(new[] { "ok" }, ui.Events.ConvertAll(e => e.Id));
 			Assert.Contains("public void OnAction_none(XActionEvent evt)", log);

@@ -2,6 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +20,9 @@ namespace Welrarel.Tests
 		public int Inits;
 		public List<XActionEvent> Events = new List<XActionEvent>();
 		public ArrayList Items { get; set; } = new ArrayList { new Item("a"), new Item("b"), new Item("c") };
+		public XNode Tree { get; set; }
+
+		public ArrayList Pair() { return new ArrayList { new Item("x"), new Item("y") }; }
 
 		public override void InitXui(XuiManager manager) { Inits++; }
 
@@ -62,24 +69,74 @@ namespace Welrarel.Tests
 			Frame(ui, EventType.MouseUp, at, button);
 		}
 
+		/// <summary>Runs frames until the condition holds, as a download finishes in its own time.</summary>
+		public static void Until(TestUi ui, Func<bool> condition)
+		{
+			for (int i = 0; i < 500 && !condition(); i++) {
+				Player.Frame(ui, null);
+				Thread.Sleep(10);
+			}
+			Assert.True(condition());
+		}
+
 		public static void At(float x, float y, XComponent component)
 		{
 			Assert.Equal(x, component.GetX(), 3);
 			Assert.Equal(y, component.GetY(), 3);
 		}
 
-		/// <summary>What the action writes to the console, where the engine's log goes.</summary>
-		public static string Logged(Action action)
+		/// <summary>What the action writes to the console, where the engine's log goes; the action may read it as it goes.</summary>
+		public static string Logged(Action<StringWriter> action)
 		{
 			TextWriter console = Console.Out;
 			StringWriter log = new StringWriter();
 			Console.SetOut(log);
 			try {
-				action();
+				action(log);
 			} finally {
 				Console.SetOut(console);
 			}
 			return log.ToString();
 		}
+	}
+
+	/// <summary>Serves files on 127.0.0.1 at a free port; any other path answers 404.</summary>
+	public class WebServer : IDisposable
+	{
+		private readonly HttpListener listener = new HttpListener();
+		private readonly Dictionary<string, byte[]> files;
+		public readonly string Url;
+
+		public WebServer(Dictionary<string, byte[]> files)
+		{
+			this.files = files;
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+			probe.Stop();
+			listener.Prefixes.Add(Url);
+			listener.Start();
+			Task.Run(Serve);
+		}
+
+		private async Task Serve()
+		{
+			while (true) {
+				HttpListenerContext context;
+				try {
+					context = await listener.GetContextAsync();
+				} catch (Exception) {
+					return;
+				}
+				if (files.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out byte[] body)) {
+					context.Response.OutputStream.Write(body, 0, body.Length);
+				} else {
+					context.Response.StatusCode = 404;
+				}
+				context.Response.Close();
+			}
+		}
+
+		public void Dispose() { listener.Close(); }
 	}
 }
