@@ -9,13 +9,15 @@ namespace Welrarel.Tests
 		public void ClickCallsTheHandlerNamedAfterTheId()
 		{
 			TestUi ui = new TestUi();
-			XuiManager manager = Host.Build(ui, "<unityGui><button id='ok'/><button id='none' transform-y='50px'/></unityGui>");
+			XuiManager manager = Host.Build(ui, "<unityGui><button id='ok'/><button id='none' transform-y='50px'/><button transform-y='100px'/></unityGui>");
 
 			Host.Click(ui, manager.findById("ok").GetRect().center);
 			string log = Host.Logged(_ => Host.Click(ui, manager.findById("none").GetRect().center));
+			string noId = Host.Logged(_ => Host.Click(ui, new Vector2(50, 115)));
 
 			Assert.Equal(new[] { "ok" }, ui.Events.ConvertAll(e => e.Id));
 			Assert.Contains("public void OnAction_none(XActionEvent evt)", log);
+			Assert.Contains("No id set for button", noId);
 		}
 
 		[Fact]

@@ -14,16 +14,21 @@ namespace Welrarel.Tests
 			public void NodeSelected(XNode node) { Names.Add(((Item)node.Value).Name); }
 		}
 
-		[Fact]
-		public void TreeShowsTheVisibleNodesAndClicksExpandAndSelect()
+		/// <summary>A tree view of the nodes a (with its child a1) and b, 200 px square: rows of 40 px.</summary>
+		private static XTreeView Build(TestUi ui, string inner)
 		{
-			TestUi ui = new TestUi();
 			ui.Tree = new XNode(null);
 			ui.Tree.ChildsVisible = true;
 			ui.Tree.AddChild(new Item("a")).AddChild(new Item("a1"));
 			ui.Tree.AddChild(new Item("b"));
-			XTreeView tree = (XTreeView)Host.Build(ui, "<unityGui><treeView id='tree' type='Item' root='Tree' width='200px' height='200px'>"
-				+ "<label id='name' label='#{Name}'/></treeView></unityGui>").findById("tree");
+			return (XTreeView)Host.Build(ui, "<unityGui><treeView id='tree' type='Item' root='Tree' width='200px' height='200px'>" + inner + "</treeView></unityGui>").findById("tree");
+		}
+
+		[Fact]
+		public void TreeShowsTheVisibleNodesAndClicksExpandAndSelect()
+		{
+			TestUi ui = new TestUi();
+			XTreeView tree = Build(ui, "<label id='name' label='#{Name}'/>");
 			Selections selections = new Selections();
 			tree.AddNodeSelectListener(selections);
 
@@ -50,10 +55,7 @@ namespace Welrarel.Tests
 		public void RowsGetTheirBackgroundsAndArrows()
 		{
 			TestUi ui = new TestUi();
-			ui.Tree = new XNode(null);
-			ui.Tree.ChildsVisible = true;
-			ui.Tree.AddChild(new Item("a")).AddChild(new Item("a1"));
-			XTreeView tree = (XTreeView)Host.Build(ui, "<unityGui><treeView id='tree' type='Item' root='Tree'/></unityGui>").findById("tree");
+			XTreeView tree = Build(ui, "");
 			tree.SetSelected(ui.Tree.Children[0]);
 
 			Host.Idle(ui, 1);
