@@ -45,14 +45,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Takes the size from a PNG's header: width and height at bytes 16 and 20.</summary>
-		internal bool LoadImage(byte[] png)
+		internal void LoadImage(byte[] png)
 		{
-			if (png.Length < 24) {
-				return false;
-			}
 			width = BigEndian(png, 16);
 			height = BigEndian(png, 20);
-			return true;
 		}
 
 		private static int BigEndian(byte[] b, int i)
