@@ -49,6 +49,7 @@ namespace Welrarel.Tests
 
 			Host.Frame(ui, EventType.MouseDown, new Vector2(10, 20));
 			Assert.Equal(2, tree.getChildren().Count);
+			Host.Frame(ui, EventType.MouseUp, new Vector2(10, 20));
 		}
 
 		[Fact]
