@@ -238,9 +238,10 @@ namespace Welrarel{
 		}
 
 		public void SetX(float x){
-			// This inverts GetX(): it takes a screen-relative x and subtracts the binding shift so
-			// that GetX() returns it again. The cases must stay in step with GetX(). The result is
-			// always stored in pixels, not percent.
+			// This inverts GetX(): it takes a screen-relative x and subtracts the parent's x and the
+			// binding shift so that GetX() returns it again. The cases must stay in step with GetX().
+			// The result is always stored in pixels, not percent.
+			x -= ParentX;
 			float newTransformX = x;
 			switch(binding){
 			case "center":
@@ -317,9 +318,11 @@ namespace Welrarel{
 		
 		/// <summary>
 		/// This inverts GetY() in the same way; keep the list of bindings in step with GetY(). With
-		/// parent height 300, total height 100 and binding "south", y 250 stores 250 - 200 = 50.
+		/// parent y 0, parent height 300, total height 100 and binding "south", y 250 stores
+		/// 250 - 200 = 50.
 		/// </summary>
 		public void SetY(float y){
+			y -= ParentY;
 			float newTransformY = y;
 			switch(binding){
 			case "center":
@@ -747,18 +750,19 @@ namespace Welrarel{
 			w=(h>w?h:w);
 			
 			// The bounding circle uses the longer side as a square's diagonal, so it always
-			// encloses the rectangle and rejects far-away points before the rotation work.
+			// encloses the rectangle and rejects far-away points before the shape test.
 			float baseToHypothenuse = Mathf.Sqrt(w*w+w*w);
 			float maxDistance = baseToHypothenuse/2f;
 			
-			float distanceToRect = Vector3.Distance(point,  GetRect().center);
+			// rotate touched point to compare against rotated component; the circle is tested
+			// with it too, as the parents' rotations move the component's centre on the screen
+			Vector3 rotatedPos = getRotatedPositionOf(point);
+			
+			float distanceToRect = Vector3.Distance(rotatedPos,  GetRect().center);
 			
 			if(distanceToRect > maxDistance){
 				return false;
 			}
-			
-			// rotate touched point to compare against rotated component
-			Vector3 rotatedPos = getRotatedPositionOf(point);
 			
 			// used for pixel-accurate comparison
 			bool isInXUiComponent=false;

@@ -97,15 +97,15 @@ namespace Welrarel
 
 			
 				if (dragComponent.GetX () < boundTo.GetX ()) {
-					dragComponent.SetX (0);
-				} else if (dragComponent.GetX () + dragComponent.GetTotalWidth () > boundTo.GetTotalWidth ()) {
-					dragComponent.SetX (boundTo.GetTotalWidth () - dragComponent.GetTotalWidth ());
+					dragComponent.SetX (boundTo.GetX ());
+				} else if (dragComponent.GetX () + dragComponent.GetTotalWidth () > boundTo.GetX () + boundTo.GetTotalWidth ()) {
+					dragComponent.SetX (boundTo.GetX () + boundTo.GetTotalWidth () - dragComponent.GetTotalWidth ());
 				}
 			
 				if (dragComponent.GetY () < boundTo.GetY ()) {
-					dragComponent.SetY (0);
-				} else if (dragComponent.GetY () + dragComponent.GetTotalHeight () > boundTo.GetTotalHeight ()) {
-					dragComponent.SetY (boundTo.GetTotalHeight () - dragComponent.GetTotalHeight ());
+					dragComponent.SetY (boundTo.GetY ());
+				} else if (dragComponent.GetY () + dragComponent.GetTotalHeight () > boundTo.GetY () + boundTo.GetTotalHeight ()) {
+					dragComponent.SetY (boundTo.GetY () + boundTo.GetTotalHeight () - dragComponent.GetTotalHeight ());
 				}
 			}
 		

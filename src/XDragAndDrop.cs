@@ -349,10 +349,10 @@ namespace Welrarel
             }
             else
             {
-                // A press with any other button drops the references without giving the children
-                // back or reactivating the cell.
-                draggingContainer = null;
-                inner = null;
+                // A press with any other button cancels the drag: the cell gets its children back
+                // and is shown again, and the manager leaves dragging mode.
+                ResetDragging();
+                dynamicContainer.XuiManager.setDragging_(false);
             }
         }
 
@@ -417,9 +417,8 @@ namespace Welrarel
         {
             if (draggingContainer != null)
             {
-                // Clears every facet child, so the floating container goes and so does anything
-                // else added as a facet, including the tooltip label made in the constructor.
-                dynamicContainer.FacetChildren.Clear();
+                // Removes the floating container; the tooltip label made in the constructor stays.
+                dynamicContainer.RemoveFacetChild(draggingContainer);
                 draggingContainer = null;
                 inner.Active = true;
                 // Redraws the restored cell before its children are re-parented back to it.
@@ -498,8 +497,11 @@ namespace Welrarel
                 if (Vector2.Distance(actualPos, startMouseDown) >= 1 && draggingContainer == null)
                 {
                     startDragging(evt);
-                    // Sets the manager's dragging flag; drop clears it again.
-                    dynamicContainer.XuiManager.setDragging_(true);
+                    // Sets the manager's dragging flag when a drag started; drop clears it again.
+                    if (draggingContainer != null)
+                    {
+                        dynamicContainer.XuiManager.setDragging_(true);
+                    }
                     setDraggedPos();
                     return;
                 }
@@ -512,7 +514,9 @@ namespace Welrarel
 
         public void OnMouseEntered(XMouseEvent evt)
         {
-
+            // Saves the tooltip transforms that OnMouseExited puts back.
+            buXtransform = tooltip.TransformX;
+            buYtransform = tooltip.TransformY;
         }
 
         /**
@@ -523,8 +527,8 @@ namespace Welrarel
          */
         public void OnMouseExited(XMouseEvent evt)
         {
-            // Puts back the tooltip transforms saved in buXtransform and buYtransform and then
-            // clears the copies; if nothing was saved first, null gets assigned.
+            // Puts back the tooltip transforms saved in buXtransform and buYtransform by
+            // OnMouseEntered and then clears the copies.
             tooltip.TransformY = buYtransform;
             tooltip.TransformX = buXtransform;
             buXtransform = null;

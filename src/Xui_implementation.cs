@@ -61,7 +61,10 @@ namespace Welrarel {
 				// logged rather than thrown.
 				methodInfo.Invoke(this, args);	
 			} catch (Exception e) {
-				if (actionMethodName.Contains("*generatedId")) {
+				if (e is TargetInvocationException) {
+					// The handler was found and threw: its own error is logged.
+					Debug.LogError(e.InnerException);
+				} else if (actionMethodName.Contains("*generatedId")) {
 					Debug.LogError("No id set for " + evt.Component.GetXmlName());
 				} else {
 					Debug.Log("Please include: 'public void " + actionMethodName + "(XActionEvent evt)'  in " + this.GetType() + " to handle '" + evt.Name + "'");

@@ -9,15 +9,19 @@ namespace Welrarel.Tests
 		public void ClickCallsTheHandlerNamedAfterTheId()
 		{
 			TestUi ui = new TestUi();
-			XuiManager manager = Host.Build(ui, "<unityGui><button id='ok'/><button id='none' transform-y='50px'/><button transform-y='100px'/></unityGui>");
+			XuiManager manager = Host.Build(ui, "<unityGui><button id='ok'/><button id='none' transform-y='50px'/><button transform-y='100px'/>"
+				+ "<button id='fail' transform-y='150px'/></unityGui>");
 
 			Host.Click(ui, manager.findById("ok").GetRect().center);
 			string log = Host.Logged(_ => Host.Click(ui, manager.findById("none").GetRect().center));
 			string noId = Host.Logged(_ => Host.Click(ui, new Vector2(50, 115)));
+			string failed = Host.Logged(_ => Host.Click(ui, manager.findById("fail").GetRect().center));
 
 			Assert.Equal(new[] { "ok" }, ui.Events.ConvertAll(e => e.Id));
 			Assert.Contains("public void OnAction_none(XActionEvent evt)", log);
 			Assert.Contains("No id set for button", noId);
+			Assert.Contains("the handler failed", failed);
+			Assert.DoesNotContain("Please include", failed);
 		}
 
 		[Fact]

@@ -34,6 +34,17 @@ namespace Welrarel.Tests
 			public void OnDragOver(Vector2 position) { Calls.Add("over"); }
 		}
 
+		/// <summary>A list of the implementation's list, with a drag and drop on it, and a drop target beside it.</summary>
+		private static Dnd Build(TestUi ui, string list, int rows)
+		{
+			XDynamicContainer container = (XDynamicContainer)Host.Build(ui, "<unityGui><dynamicContainer id='list' list='" + list + "' type='Item' rows='" + rows + "' columns='1' width='100px' height='100px'>"
+				+ "<button id='ok' label='#{Name}'/></dynamicContainer><box id='target' width='100px' height='100px' transform-x='300px'/></unityGui>").findById("list");
+			Dnd dnd = new Dnd(container);
+			container.AddMouseListener(dnd);
+			Host.Idle(ui, 2);
+			return dnd;
+		}
+
 		[Theory]
 		[InlineData(350, 50, "drag a, out", "over, drop a with the dragged container")]
 		[InlineData(500, 500, "drag a, void, out", "")]
@@ -41,15 +52,11 @@ namespace Welrarel.Tests
 		public void DraggedCellDropsOnAListenerOnNothingOrInTheList(float x, float y, string calls, string targetCalls)
 		{
 			TestUi ui = new TestUi();
-			XuiManager manager = Host.Build(ui, "<unityGui><dynamicContainer id='list' list='Items' type='Item' rows='2' columns='1' width='100px' height='100px'>"
-				+ "<button id='ok' label='#{Name}'/></dynamicContainer><box id='target' width='100px' height='100px' transform-x='300px'/></unityGui>");
-			XDynamicContainer list = (XDynamicContainer)manager.findById("list");
-			Dnd dnd = new Dnd(list);
-			list.AddMouseListener(dnd);
+			Dnd dnd = Build(ui, "Items", 2);
+			XDynamicContainer list = dnd.DynamicContainer;
 			Target target = new Target(dnd);
-			dnd.AddDropListener(manager.findById("target"), target);
+			dnd.AddDropListener(list.XuiManager.findById("target"), target);
 
-			Host.Idle(ui, 2);
 			Host.Frame(ui, EventType.MouseDown, new Vector2(50, 25));
 			Host.Frame(ui, EventType.MouseDrag, new Vector2(60, 25));
 			Host.Frame(ui, EventType.MouseDrag, new Vector2(x, y));
@@ -60,6 +67,41 @@ namespace Welrarel.Tests
 			XContainer cell = (XContainer)list.GetInnerContainer(0);
 			Assert.True(cell.Active);
 			Assert.Same(cell, Assert.Single(cell.getChildren()).Parent);
+			Host.At(0, 0, dnd.Tooltip);
+		}
+
+		[Fact]
+		public void PressOnNoItemStartsNoDrag()
+		{
+			TestUi ui = new TestUi();
+			Dnd dnd = Build(ui, "Pair", 4);
+
+			Host.Frame(ui, EventType.MouseDown, new Vector2(50, 75));
+			Host.Frame(ui, EventType.MouseDrag, new Vector2(60, 75));
+			Host.Frame(ui, EventType.MouseUp, new Vector2(60, 75));
+
+			Assert.Empty(dnd.Calls);
+			Assert.False(dnd.DynamicContainer.XuiManager.Dragging);
+		}
+
+		[Fact]
+		public void PressOfAnotherButtonCancelsTheDrag()
+		{
+			TestUi ui = new TestUi();
+			Dnd dnd = Build(ui, "Items", 2);
+			XDynamicContainer list = dnd.DynamicContainer;
+
+			Host.Frame(ui, EventType.MouseDown, new Vector2(50, 25));
+			Host.Frame(ui, EventType.MouseDrag, new Vector2(60, 25));
+			Host.Frame(ui, EventType.MouseDown, new Vector2(60, 25), 1);
+
+			XContainer cell = (XContainer)list.GetInnerContainer(0);
+			Assert.True(cell.Active);
+			Assert.Same(cell, Assert.Single(cell.getChildren()).Parent);
+			Assert.DoesNotContain(list.FacetChildren, c => c != dnd.Tooltip);
+			Assert.False(list.XuiManager.Dragging);
+			Host.Frame(ui, EventType.MouseUp, new Vector2(60, 25), 1);
+			Host.Frame(ui, EventType.MouseUp, new Vector2(60, 25));
 		}
 	}
 }

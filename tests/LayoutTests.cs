@@ -102,10 +102,11 @@ namespace Welrarel.Tests
 		[InlineData("east-center", 700, 275)]
 		public void BindingPlacesTheComponentInItsParent(string binding, float x, float y)
 		{
-			XuiManager manager = Host.Build(new TestUi(), "<unityGui><box id='b' width='100px' height='50px' binding='" + binding + "'/></unityGui>");
+			XuiManager manager = Host.Build(new TestUi(), "<unityGui><container transform-x='20px' transform-y='10px'>"
+				+ "<box id='b' width='100px' height='50px' binding='" + binding + "'/></container></unityGui>");
 			XComponent box = manager.findById("b");
 
-			Host.At(x, y, box);
+			Host.At(x + 20, y + 10, box);
 
 			box.SetX(120);
 			box.SetY(130);

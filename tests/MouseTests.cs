@@ -45,11 +45,14 @@ namespace Welrarel.Tests
 		public void PointIsTestedAgainstTheRotatedAndTheOvalShape()
 		{
 			XuiManager manager = Host.Build(new TestUi(), "<unityGui><box id='r' width='100px' height='20px' transform-x='100px' transform-y='100px' rotation='90'/>"
-				+ "<box id='o' width='100px' height='50px' transform-y='200px' oval='true'/></unityGui>");
-			XComponent rotated = manager.findById("r"), oval = manager.findById("o");
+				+ "<box id='o' width='100px' height='50px' transform-y='200px' oval='true'/>"
+				+ "<container width='200px' height='20px' transform-x='100px' transform-y='300px' rotation='90'><box id='in' width='50px' height='20px' transform-x='150px'/></container></unityGui>");
+			XComponent rotated = manager.findById("r"), oval = manager.findById("o"), inRotated = manager.findById("in");
 
 			Assert.True(rotated.IsOnPoint(new Vector3(150, 150, 0)));
 			Assert.False(rotated.IsOnPoint(new Vector3(190, 110, 0)));
+			Assert.True(inRotated.IsOnPoint(new Vector3(200, 385, 0)));
+			Assert.False(inRotated.IsOnPoint(new Vector3(275, 310, 0)));
 			Assert.True(oval.IsOnPoint(new Vector3(95, 225, 0)));
 			Assert.False(oval.IsOnPoint(new Vector3(5, 205, 0)));
 		}
@@ -88,6 +91,29 @@ namespace Welrarel.Tests
 			Host.Frame(ui, EventType.MouseDrag, new Vector2(900, 80));
 			Host.Frame(ui, EventType.MouseUp, new Vector2(900, 80));
 			Host.At(700, 30, box);
+		}
+
+		[Fact]
+		public void ComponentDragStaysWithinItsBound()
+		{
+			TestUi ui = new TestUi();
+			XuiManager manager = Host.Build(ui, "<unityGui><container id='area' width='300px' height='300px' transform-x='100px' transform-y='100px'>"
+				+ "<box id='b' width='100px' height='100px'/></container><box id='side' width='100px' height='100px' transform-y='500px'/></unityGui>");
+			XComponent box = manager.findById("b"), side = manager.findById("side");
+			box.AddMouseListener(new XComponentDrag(box, manager.findById("area")));
+			side.AddMouseListener(new XComponentDrag(side, manager.findById("area")));
+
+			Host.Frame(ui, EventType.MouseDown, new Vector2(150, 150));
+			Host.Frame(ui, EventType.MouseDrag, new Vector2(300, 150));
+			Host.At(250, 100, box);
+			Host.Frame(ui, EventType.MouseDrag, new Vector2(0, 0));
+			Host.Frame(ui, EventType.MouseUp, new Vector2(0, 0));
+			Host.At(100, 100, box);
+
+			Host.Frame(ui, EventType.MouseDown, new Vector2(50, 550));
+			Host.Frame(ui, EventType.MouseDrag, new Vector2(900, 900));
+			Host.Frame(ui, EventType.MouseUp, new Vector2(900, 900));
+			Host.At(300, 300, side);
 		}
 
 		[Fact]

@@ -27,6 +27,8 @@ namespace Welrarel.Tests
 		public override void InitXui(XuiManager manager) { Inits++; }
 
 		public void OnAction_ok(XActionEvent evt) { Events.Add(evt); }
+
+		public void OnAction_fail(XActionEvent evt) { throw new InvalidOperationException("the handler failed"); }
 	}
 
 	/// <summary>An item of the lists handed to dynamic containers.</summary>
