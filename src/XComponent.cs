@@ -182,6 +182,9 @@ namespace Welrarel{
 			if(transparency != 1){
 				ret.Add("transparency", transparency.ToString());	
 			}
+			if(!active){
+				ret.Add("active", active.ToString());	
+			}
 			if(guiStyle != null){
 				ret.Add("guiSkin", guiStyle);	
 			}
@@ -562,10 +565,9 @@ namespace Welrarel{
 					if(TransformX.isPercent()){
 						TransformX.add((directionInPercent.x));
 					}else{
-						// Pixel offsets are moved by the percent of the parent's size. For
-						// example, 10% of a 300 px parent gives 30 px. This needs a non-null
-						// parent.
-						float parentWidthPerPercent = parent.GetTotalWidth()/100f;
+						// Pixel offsets are moved by the percent of the parent's size, or of the
+						// screen for a root. For example, 10% of a 300 px parent gives 30 px.
+						float parentWidthPerPercent = ParentWidth/100f;
 						TransformX.add(parentWidthPerPercent*directionInPercent.x);
 					}
 				}
@@ -573,7 +575,7 @@ namespace Welrarel{
 					if(TransformY.isPercent()){
 						TransformY.add((directionInPercent.y));
 					}else{
-						float parentHeightPerPercent = parent.GetTotalHeight()/100f;
+						float parentHeightPerPercent = ParentHeight/100f;
 						TransformY.add(parentHeightPerPercent*directionInPercent.y);
 					}
 				}
@@ -620,7 +622,7 @@ namespace Welrarel{
 					if(TransformX.isPercent()){
 						// This is the inverse conversion from pixels to percent. For example, 20
 						// px on a 400 px parent gives 5. A zero-width parent divides by zero.
-						float totalWidthOnScreenPerPercent = 100f/parent.GetTotalWidth();
+						float totalWidthOnScreenPerPercent = 100f/ParentWidth;
 						TransformX.add(totalWidthOnScreenPerPercent*directionInPixel.x);
 					}else{
 						TransformX.add(directionInPixel.x);
@@ -628,7 +630,7 @@ namespace Welrarel{
 				}
 				if(directionInPixel.y != 0){
 					if(TransformY.isPercent()){
-						float totalHeightOnScreenPerPercent = 100f/parent.GetTotalHeight();
+						float totalHeightOnScreenPerPercent = 100f/ParentHeight;
 						TransformY.add(totalHeightOnScreenPerPercent*directionInPixel.y);
 					}else{
 						TransformY.add(directionInPixel.y);

@@ -91,8 +91,8 @@ namespace Welrarel
                 //recurse through each child on a container component  
                 foreach (XComponent c in container.children)
                 {
-                    // a line break and the rest of the children
-                    xmlText = xmlText  + "\n"+indent + ToXmlTreeRec(c, spaces + 4);
+                    // a line break and the rest of the children, each indented by its own call
+                    xmlText = xmlText  + "\n" + ToXmlTreeRec(c, spaces + 4);
                 }
 
                     xmlText = xmlText+"\n"+indent + component.XmlClose();

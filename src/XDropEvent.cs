@@ -33,6 +33,7 @@ namespace Welrarel
             // The dragged object is read from the dynamic container at the drop index.
             this.draggedObject = dynamicContainer.GetListObject(index);
             this.draggingContainer = dragginContainer;
+            this.dragListener = dragListener;
 
             // The drop point is the centre of the dragged container's rect.
             dropPoint = dragginContainer.GetRect().center;

@@ -267,6 +267,8 @@ namespace Welrarel{
 			float itemWidth = getCurrentTotalItemWidth();
 
 			int x = 0, y = 0;
+			xCount = 0;
+			yCount = 0;
 			
 			for (int i = 0; i < list.Count; i++) {
 				

@@ -636,7 +636,7 @@ namespace Welrarel
 				return null;
 			}
 			
-			return currentVisible[i];
+			return currentVisible[i].Value;
 		
 		}
 		
