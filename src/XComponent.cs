@@ -724,9 +724,8 @@ namespace Welrarel{
 		[Obsolete("not working correctly right now")]
 		private Vector3 GetRotatedCenter(){
 			// Total transform 
-			Rect irgendwas = GetRect();
-			Vector2 irgendwas2 = irgendwas.center;
-			Vector3 transform3 = new Vector3(irgendwas2.x, irgendwas2.y);
+			Vector2 center = GetRect().center;
+			Vector3 transform3 = new Vector3(center.x, center.y);
 			
 			XComponent currentDetector = this;
 			while(currentDetector != null){

@@ -33,12 +33,12 @@ namespace Welrarel
                     GUIContent content = new GUIContent(Label);
                     float MinWidth, MaxWidth;
                     guiStyleObject.CalcMinMaxWidth(content, out MinWidth, out MaxWidth);
-                    float scrollBarWidth = Parent.GetTotalWidth();
+                    float parentWidth = Parent.GetTotalWidth();
 
                     // The text width is capped at the parent width, so long text wraps and grows
                     // in height instead of overflowing.
                     if (Parent.GetTotalWidth() < MaxWidth)
-                        MaxWidth = scrollBarWidth;
+                        MaxWidth = parentWidth;
 
                     float height = guiStyleObject.CalcHeight(content, MaxWidth);
                     // Repaint resets repaintedWithoutFrameChange, so the flag must be set after

@@ -277,13 +277,13 @@ namespace Welrarel
 						
 						if(addNode){
 							
-							XmlNode heroRoot=doc.DocumentElement;
+							XmlNode xmlRoot=doc.DocumentElement;
 						
 								
 							
 							
 							
-							XComponent innerContainer=xuimanager.initRect(heroRoot,nodeContainer,type,node.Value);
+							XComponent innerContainer=xuimanager.initRect(xmlRoot,nodeContainer,type,node.Value);
 							
 							
 							// Row index i makes the ids of each row's inner components distinct.
