@@ -30,9 +30,8 @@ namespace Welrarel
             this.name = name;
             
             //extra ids:
-            String idString = component.Id;
             // Id segments split on '#'; only the numeric ones are kept.
-            String[] idList = idString.Split('#');
+            String[] idList = component.Id.Split('#');
             Stack<int> stackedIds = new Stack<int>();
             int i;
             for (i = 0; i < idList.Length; i++)

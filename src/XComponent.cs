@@ -332,7 +332,7 @@ namespace Welrarel{
 			case "centerV":
 			case "east-center":
 			case "west-center":
-				newTransformY = y - (float)(ParentHeight/2f - GetTotalHeight()/2f);
+				newTransformY = y - (ParentHeight/2f - GetTotalHeight()/2f);
 				break;
 			case "south":
 			case "south-center":
@@ -374,8 +374,7 @@ namespace Welrarel{
 					if(type != null && src != null){
 						try{
 							// if value is a property try to get parameter in C#-range
-							string meVal = type.GetProperty(name).GetValue(src,null).ToString();
-							val = meVal;
+							val = type.GetProperty(name).GetValue(src,null).ToString();
 							// The resolved value is written back into the XML attribute, so later
 							// reads of attr.Value, such as label and skin, see the resolved text.
 							attr.Value = val;
@@ -383,8 +382,7 @@ namespace Welrarel{
 							//if value is no property search for method
 							try{
 								MethodInfo theMethod = type.GetMethod(name);
-								string meVal = theMethod.Invoke(src,null).ToString();
-								val = meVal;
+								val = theMethod.Invoke(src,null).ToString();
 								attr.Value = val;
 		
 							}catch(Exception e2){
@@ -1109,8 +1107,7 @@ namespace Welrarel{
 			case "south-east":
 			case "north-east":
 			case "east-center":
-				float cWidth = GetTotalWidth();
-				x += parentWidth - cWidth;
+				x += parentWidth - GetTotalWidth();
 				break; 
 			default:
 				break;
@@ -1134,7 +1131,7 @@ namespace Welrarel{
 			case "centerV":
 			case "east-center":
 			case "west-center":
-				y += (float) (parentHeight/2f - GetTotalHeight()/2f);
+				y += parentHeight/2f - GetTotalHeight()/2f;
 				break;
 			case "south":
 			case "south-center":

@@ -307,22 +307,21 @@ namespace Welrarel
             {
                 return;
             }
-            XComponent tmp = dynamicContainer.GetInnerContainer(evt.Index);
             index = evt.Index;
-            inner = ((XDynamicInner)tmp);
+            inner = (XDynamicInner)dynamicContainer.GetInnerContainer(evt.Index);
             // Hides the original cell for the duration of the drag; ResetDragging is what turns it
             // back on.
             inner.Active = false;
             OnDrag(dynamicContainer.GetListObject(index));
-            draggingContainer = new XContainer(tmp.XuiManager, null);
+            draggingContainer = new XContainer(inner.XuiManager, null);
             draggingContainer.Width = new PFloat(dynamicContainer.getCurrentTotalItemWidth(), false);
             draggingContainer.Height = new PFloat(dynamicContainer.getCurrentTotalItemHeight(), false);
             // Stores the grab offset so the item stays under the pointer where it was grabbed
             // instead of jumping its corner to the pointer. The y value is flipped because
             // Input.mousePosition counts up from the bottom of the screen while rects count down
             // from the top.
-            startDraggingdDiffX = Input.mousePosition.x - (tmp.GetRect().x + dynamicContainer.GetX());
-            startDraggingdDiffY = (Screen.height - Input.mousePosition.y) - (tmp.GetRect().y + dynamicContainer.GetY());
+            startDraggingdDiffX = Input.mousePosition.x - (inner.GetRect().x + dynamicContainer.GetX());
+            startDraggingdDiffY = (Screen.height - Input.mousePosition.y) - (inner.GetRect().y + dynamicContainer.GetY());
             // The inner item's children are moved into the floating container rather than copied,
             // so the list cell is left empty while dragging; ResetDragging gives them back to
             // inner.

@@ -132,7 +132,7 @@ namespace Welrarel{
 					for (int y = 0; y < yCount; y++) {
 						for (int x = 0; x < xCount; x++) {
 							if (count<list.Count) {
-								GUI.DrawTexture(new Rect(currentTotalItemWidth*((float)x), currentTotalItemHeight*((float)y), currentTotalItemWidth, currentTotalItemHeight), cellBackground);
+								GUI.DrawTexture(new Rect(currentTotalItemWidth*x, currentTotalItemHeight*y, currentTotalItemWidth, currentTotalItemHeight), cellBackground);
 								count++;
 							}
 						}
@@ -142,7 +142,7 @@ namespace Welrarel{
 					for (int x = 0; x < xCount; x++) {
 						for (int y = 0; y < yCount; y++) {
 							if (count<list.Count) {
-								GUI.DrawTexture(new Rect(currentTotalItemWidth*((float)x), currentTotalItemHeight*((float)y), currentTotalItemWidth, currentTotalItemHeight), cellBackground);
+								GUI.DrawTexture(new Rect(currentTotalItemWidth*x, currentTotalItemHeight*y, currentTotalItemWidth, currentTotalItemHeight), cellBackground);
 								count++;
 							}
 						}
@@ -380,7 +380,7 @@ namespace Welrarel{
 							}
 							cellBackground = new Texture2D(4, 4, TextureFormat.DXT1, false);
 							WWW www = new WWW(path);
-							((Xui_implementation)xuimanager.Xui_impl).StartCoroutine(loadCellBGFromWeb(www));
+							xuimanager.Xui_impl.StartCoroutine(loadCellBGFromWeb(www));
 						} else {
 							cellBackground = (Texture2D)Resources.Load(item.Value);
 

@@ -33,7 +33,7 @@ namespace Welrarel{
 							// into this same object when the download finishes.
 							image = new Texture2D(4, 4, TextureFormat.DXT1, false);
 							WWW www = new WWW(path);
-							((Xui_implementation)xuimanager.Xui_impl).StartCoroutine(loadImageFromWeb(www));
+							xuimanager.Xui_impl.StartCoroutine(loadImageFromWeb(www));
 						} else {
 							image = (Texture2D)Resources.Load(path);
 	
